@@ -107,9 +107,8 @@ public class AnimalControl : MonoBehaviour
         Vector3 sensorEndPos = sensorStartPos + transform.forward * 1.5f;
 
         RaycastHit hit;
-        // The fourth argument is a layer mask, but NameToLayer returns a layer index, so the
-        // raycast tests against that index read as bit flags.
-        Physics.Linecast(sensorStartPos, sensorEndPos, out hit, LayerMask.NameToLayer("TransparentFX"));
+        // The fourth argument is a layer mask: the bit of the TransparentFX layer.
+        Physics.Linecast(sensorStartPos, sensorEndPos, out hit, 1 << LayerMask.NameToLayer("TransparentFX"));
 
         Debug.DrawLine(sensorStartPos, sensorEndPos);
 

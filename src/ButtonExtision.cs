@@ -15,17 +15,17 @@ public class ButtonExtision : MonoBehaviour
         // stops its key from working.
         if (this.gameObject.name == "Run")
         {
-            // This writes pressed every frame, so it also clears a press made by touch on this
-            // button while the key is up.
-            this.GetComponent<TouchControls>().pressed = Input.GetKey(KeyCode.W);
+            // pressed changes only in the frame the key goes down or up, so a touch press on
+            // this button stays while the key is up.
+            Mirror(KeyCode.W);
         }
         else if (this.gameObject.name == "Right")
         {
-            this.GetComponent<TouchControls>().pressed = Input.GetKey(KeyCode.D);
+            Mirror(KeyCode.D);
         }
         else if (this.gameObject.name == "Left")
         {
-            this.GetComponent<TouchControls>().pressed = Input.GetKey(KeyCode.A);
+            Mirror(KeyCode.A);
         }
         #endregion
     }
@@ -40,16 +40,22 @@ public class ButtonExtision : MonoBehaviour
 
         if (this.gameObject.name == "Run")
         {
-            this.GetComponent<TouchControls>().pressed = Input.GetKey(KeyCode.W);
+            Mirror(KeyCode.W);
         }
         else if (this.gameObject.name == "Right")
         {
-            this.GetComponent<TouchControls>().pressed = Input.GetKey(KeyCode.D);
+            Mirror(KeyCode.D);
         }
         else if (this.gameObject.name == "Left")
         {
-            this.GetComponent<TouchControls>().pressed = Input.GetKey(KeyCode.A);
+            Mirror(KeyCode.A);
         }
         #endregion
+    }
+
+    void Mirror(KeyCode key)
+    {
+        if (Input.GetKeyDown(key) || Input.GetKeyUp(key))
+            this.GetComponent<TouchControls>().pressed = Input.GetKey(key);
     }
 }

@@ -101,8 +101,10 @@ public class MenuManager : MonoBehaviour
             // Eases the menu camera back to its starting rotation, about 5x per second scaled by
             // frame time.
             transform.rotation = Quaternion.Lerp(transform.rotation, startRot, Time.deltaTime * 5f);
-            BackButton();
         }
+
+        // Escape also leaves the car view's free rotation.
+        if (CanInteract) BackButton();
 
         RotateWings();
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class TPFollowCam : MonoBehaviour {
 
     private Transform target;
-    private CarController car;
+    public CarController car;
     private Vector3 offset;
 
     public Camera cam;
@@ -15,6 +15,7 @@ public class TPFollowCam : MonoBehaviour {
 	public float minZoom = 4f;
 
     public float smoothing = 5f;
+    float shakeTime;
     void Start()
     {
 
@@ -32,6 +33,17 @@ public class TPFollowCam : MonoBehaviour {
     {
         FollowTarget();
         Zooming();
+
+        if (shakeTime > 0)
+        {
+            shakeTime -= Time.deltaTime;
+            transform.position += new Vector3(Random.Range(-0.2f, 0.2f), Random.Range(-0.2f, 0.2f), 0);
+        }
+    }
+
+    public void Shake()
+    {
+        shakeTime = 0.3f;
     }
 
     void FollowTarget()
@@ -54,9 +66,8 @@ public class TPFollowCam : MonoBehaviour {
             zoom = minZoom;
         }
 
-		// Eases fieldOfView, not orthographicSize, towards the target, about half a unit fraction
-		// per second.
-		cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, zoom, Time.deltaTime * 0.5f);
+		// Eases orthographicSize towards the target, about half a unit fraction per second.
+		cam.orthographicSize = Mathf.Lerp(cam.orthographicSize, zoom, Time.deltaTime * 0.5f);
 
     }
 }

@@ -57,11 +57,10 @@ public class TaskManager : MonoBehaviour
             }
 
             int taskType = PlayerPrefs.GetInt("DailyTaskType"   + taskNum);
-            int taskValue = PlayerPrefs.GetInt("DailyTaskValue" + taskNum);
+            int taskValue = PlayerPrefs.GetInt("DailyTaskValue" + i);
             int todayValue = TodaysTaskProgressValue(taskNum);
 
-            // Strictly greater, so reaching the target value exactly does not count as done.
-            if (todayValue > taskValue)
+            if (todayValue >= taskValue)
             {
                 shortResult[i] = true;
             }
@@ -111,11 +110,10 @@ public class TaskManager : MonoBehaviour
 
     private void CheckDate()
     {
-      // The default 99 never matches a calendar day, so the first run always creates tasks.
+      // The default 99 never matches a date, so the first run always creates tasks.
       int currentDay=  PlayerPrefs.GetInt("TaskDay",99);
-      // Only the day of the month is compared, so a date one whole month later with the same day
-      // keeps the old tasks.
-      int calendarDay = DateTime.Now.Day;
+      // The whole date is compared, as yyyyMMdd.
+      int calendarDay = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
 
         
 
@@ -158,7 +156,7 @@ public class TaskManager : MonoBehaviour
         PlayerPrefs.SetInt("TodaysCoins",0);
         PlayerPrefs.SetInt("TodaysDistance", 0);
         PlayerPrefs.SetInt("TodaysCrashes", 0);
-        PlayerPrefs.SetInt("TaskDay", DateTime.Now.Day);
+        PlayerPrefs.SetInt("TaskDay", int.Parse(DateTime.Now.ToString("yyyyMMdd")));
         
         
         // TotalTaskTypes must be 3 for the wrap checks to stay in range of the switch cases.

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Records whether a UI button is held and scales it to 1.2 while it is.
 /// </summary>
-public class TouchControls : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerUpHandler
+public class TouchControls : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler, IPointerUpHandler
 {
 
     public bool pressed;
@@ -28,10 +28,6 @@ public class TouchControls : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     }
 
 
-    /// <summary>
-    /// OnPointerDown is defined but IPointerDownHandler is not implemented, so the event system
-    /// will not call it.
-    /// </summary>
     public void OnPointerDown(PointerEventData data)
     {
         pressed = true;

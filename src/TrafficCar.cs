@@ -34,9 +34,7 @@ public class TrafficCar : MonoBehaviour
             
             rig.useGravity = false;
             
-            rig.constraints = RigidbodyConstraints.FreezePositionY;
-            // This assignment replaces the one before, so only rotation stays frozen.
-            rig.constraints = RigidbodyConstraints.FreezeRotation;
+            rig.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
             
             rig.drag = drag;
             rig.angularDrag=angDrag;
