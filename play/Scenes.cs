@@ -101,20 +101,20 @@ public static class Scenes
         game.pipeSpeed = 2;
         game.pipeSpacing = 3;
         GameObject bird = Obj("Bird", floopy.transform);
-        bird.AddComponent<Bird>().jumpForce = 3;
+        bird.AddComponent<Bird>().jumpForce = 5;
         game.bird = Body(bird, true, true);
         game.bird.drag = 1;
         Box(bird, 0.2f, 0.2f, 0.2f, true);
         game.pipes = new[] { Pipe(floopy, 3), Pipe(floopy, 6), Pipe(floopy, 9) };
-        Box(Obj("Floor", floopy.transform, 0, -4, 0, "Finish"), 30, 1, 1);
+        Box(Obj("Floor", floopy.transform, 0, -5, 0, "Finish"), 30, 1, 1);
     }
 
     static Transform Pipe(GameObject floopy, float x)
     {
         GameObject pair = Obj("Pipe", floopy.transform, x);
-        Box(Obj("Top", pair.transform, 0, 2, 0, "Finish"), 0.5f, 3, 1);
-        Box(Obj("Bottom", pair.transform, 0, -2, 0, "Finish"), 0.5f, 3, 1);
-        Box(Obj("Gap", pair.transform, 0, 0, 0, "Coin"), 0.1f, 1, 1, true);
+        Box(Obj("Top", pair.transform, 0, 2.5f, 0, "Finish"), 0.5f, 3, 1);
+        Box(Obj("Bottom", pair.transform, 0, -2.5f, 0, "Finish"), 0.5f, 3, 1);
+        Box(Obj("Gap", pair.transform, 0, 0, 0, "Coin"), 0.1f, 2, 1, true);
         return pair.transform;
     }
 

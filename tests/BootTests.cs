@@ -20,4 +20,14 @@ public class BootTests : GameTest
         Assert.Equal(3, bank.myTickets);
         Assert.True(Bank.isAdFree);
     }
+
+    [Fact]
+    public void WithoutSavesTheBankKeepsItsDefaultsAndOnlyTheStoredCodeTurnsAdsOff()
+    {
+        PlayerPrefs.SetInt("IsAdFree", 9286);
+        Boot();
+        Assert.Equal(1000, Bank.myBank.myMoney);
+        Assert.Equal(10, Bank.myBank.myTickets);
+        Assert.False(Bank.isAdFree);
+    }
 }
