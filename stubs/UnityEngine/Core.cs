@@ -19,8 +19,6 @@ namespace UnityEngine
         internal bool destroyed;
         public virtual string name { get; set; }
 
-        public int GetInstanceID() { return id; }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Engine.Clone(original, null, null);
@@ -32,8 +30,6 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) { Engine.destroyQueue.Add(obj); }
-
-        public static void Destroy(Object obj, float t) { Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -77,8 +73,6 @@ namespace UnityEngine
             activeSelf = value;
             if (Engine.suspend == 0) Engine.Refresh(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -145,9 +139,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -164,8 +155,6 @@ namespace UnityEngine
                 if (Engine.suspend == 0) Engine.Refresh(gameObject, false);
             }
         }
-
-        public bool isActiveAndEnabled { get { return live; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -197,8 +186,6 @@ namespace UnityEngine
             Engine.Step(co);
             return co;
         }
-
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -253,8 +240,6 @@ namespace UnityEngine
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
-
         public Vector3 lossyScale
         {
             get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); }
@@ -276,7 +261,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
@@ -285,8 +269,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
             return new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
         }
-
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
@@ -298,8 +280,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(eulers);
             else rotation = Quaternion.Euler(eulers) * rotation;
         }
-
-        public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
     }
 
     /// <summary>
@@ -376,7 +356,6 @@ namespace UnityEngine
         public static void Frame(float dt)
         {
             Input.BeginFrame();
-            Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
             float scaled = dt * Time.timeScale;
             StartScripts();

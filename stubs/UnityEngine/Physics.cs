@@ -93,7 +93,8 @@ namespace UnityEngine
 
     public class WheelCollider : Collider
     {
-        public float motorTorque, steerAngle, brakeTorque;
+        public float motorTorque, steerAngle;
+
 
         public void GetWorldPose(out Vector3 pos, out Quaternion quat)
         {
@@ -107,7 +108,6 @@ namespace UnityEngine
         public Collider collider;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct Ray
@@ -119,9 +119,8 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
+
     }
 
     public static class LayerMask
@@ -199,7 +198,7 @@ namespace UnityEngine
                 if (Slab(ray.origin.x, ray.direction.x, min.x, max.x, ref t0, ref t1) && Slab(ray.origin.y, ray.direction.y, min.y, max.y, ref t0, ref t1)
                     && Slab(ray.origin.z, ray.direction.z, min.z, max.z, ref t0, ref t1) && t0 > 0 && (hitInfo.collider == null || t0 < hitInfo.distance))
                 {
-                    hitInfo = new RaycastHit { collider = c, distance = t0, point = ray.origin + ray.direction * t0 };
+                    hitInfo = new RaycastHit { collider = c, distance = t0 };
                 }
             }
             return hitInfo.collider != null;

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
 
     public class Slider : MonoBehaviour
     {
-        public float value, minValue, maxValue = 1;
+        public float value;
     }
 
     public class RawImage : MonoBehaviour
