@@ -336,7 +336,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             AudioListener.pause = false;
-            Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin-" + Guid.NewGuid().ToString("N"));
+            Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
             PlayerPrefs.DeleteAll();
         }
 
