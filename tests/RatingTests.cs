@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -27,7 +28,8 @@ public class RatingTests : GameTest
         }
         else proxy.Stop();
         Play("click AskHavingFun");
-        for (int i = 0; i < 50; i++)
+        FieldInfo connected = typeof(MenuUIManager).GetField("IsConnectedToInternet", BindingFlags.NonPublic | BindingFlags.Instance);
+        for (int i = 0; i < 500 && (bool)connected.GetValue(Get<MenuUIManager>()) != online; i++)
         {
             Thread.Sleep(10);
             Frames(1);

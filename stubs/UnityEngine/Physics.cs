@@ -177,6 +177,8 @@ namespace UnityEngine
                     Tell(b, "OnTriggerExit", a);
                 }
             }
+            // As in Unity, a collider turned off in the step forgets its contacts: turned on again, it enters anew.
+            touching.RemoveWhere(p => !p.Item1.enabled || !p.Item2.enabled || !p.Item1.gameObject.activeInHierarchy || !p.Item2.gameObject.activeInHierarchy);
         }
 
         /// <summary>The message goes to the collider's object and, when elsewhere, its Rigidbody's.</summary>
