@@ -137,7 +137,6 @@ namespace UnityEngine
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
     }
 
@@ -356,7 +355,6 @@ namespace UnityEngine
         public static void Frame(float dt)
         {
             Input.BeginFrame();
-            Time.unscaledTime += dt;
             float scaled = dt * Time.timeScale;
             StartScripts();
             fixedTime += scaled;

@@ -43,13 +43,6 @@ namespace UnityEngine
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-        {
-            Vector3 d = target - current;
-            float m = d.magnitude;
-            return m <= maxDelta || m < 1e-6f ? target : current + d / m * maxDelta;
-        }
-
         public override string ToString() { return $"({x:F2}, {y:F2}, {z:F2})"; }
     }
 
@@ -166,13 +159,12 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
 
         internal static void Reset()
         {
-            deltaTime = time = unscaledTime = 0;
+            deltaTime = time = 0;
             timeScale = 1;
         }
     }
