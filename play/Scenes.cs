@@ -55,14 +55,6 @@ public static class Scenes
 
     static void Menu()
     {
-        GameObject cam = Obj("Main Camera", null, 0, 1, -10, "MainCamera");
-        cam.AddComponent<Camera>();
-        cam.AddComponent<Animator>();
-        Body(cam, true).constraints = RigidbodyConstraints.FreezePosition;
-        cam.AddComponent<ConstantForce>().enabled = false;
-        cam.AddComponent<CameraHandler>().enabled = false;
-        MenuManager menu = cam.AddComponent<MenuManager>();
-
         GameObject ui = Obj("UI", null, 0, 0, 0, "UI");
         ui.AddComponent<AudioSource>();
         EmailSender mail = ui.AddComponent<EmailSender>();
@@ -70,9 +62,17 @@ public static class Scenes
         mail.subject = "Feedback";
         mail.body = "What I would change:";
         MenuUIManager menuUi = ui.AddComponent<MenuUIManager>();
-        menuUi.menuMan = menu;
-        Fill(menuUi);
+        Fill(menuUi, "menuMan");
         foreach (GameObject g in menuUi.ticks.Concat(menuUi.ticketButtons).Append(menuUi.ratingsButton)) g.SetActive(false);
+
+        GameObject cam = Obj("Main Camera", null, 0, 1, -10, "MainCamera");
+        cam.AddComponent<Camera>();
+        cam.AddComponent<Animator>();
+        Body(cam, true).constraints = RigidbodyConstraints.FreezePosition;
+        cam.AddComponent<ConstantForce>().enabled = false;
+        cam.AddComponent<CameraHandler>().enabled = false;
+        MenuManager menu = cam.AddComponent<MenuManager>();
+        menuUi.menuMan = menu;
 
         TaskManager tasks = Obj("TaskManager").AddComponent<TaskManager>();
         tasks.coin = new[] { 10, 20, 30 };

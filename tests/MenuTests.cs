@@ -94,6 +94,15 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void GiftReadyWhenTheMenuOpensPaysOnTheSecondTap()
+    {
+        PlayerPrefs.SetInt("TotalDriveTime", 70);
+        Boot();
+        Play("tap Gift", "tap Gift");
+        Assert.Equal(1100, PlayerPrefs.GetInt("Coins"));
+    }
+
+    [Fact]
     public void FloopySpendsATicketScoresGapsAndEndsOnAPipe()
     {
         Boot();

@@ -1,8 +1,6 @@
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -28,12 +26,6 @@ public class RatingTests : GameTest
         }
         else proxy.Stop();
         Play("click AskHavingFun");
-        FieldInfo connected = typeof(MenuUIManager).GetField("IsConnectedToInternet", BindingFlags.NonPublic | BindingFlags.Instance);
-        for (int i = 0; i < 500 && (bool)connected.GetValue(Get<MenuUIManager>()) != online; i++)
-        {
-            Thread.Sleep(10);
-            Frames(1);
-        }
         HttpClient.DefaultProxy = before;
         proxy.Stop();
     }

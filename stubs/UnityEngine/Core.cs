@@ -549,7 +549,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToList())
             {
                 if (!coroutines.Contains(co) || (co.wait is WaitForEndOfFrame) != endOfFrame) continue;
-                if (co.wait is WWW w && !w.isDone) continue;
+                if (co.wait is WWW w) System.Threading.Tasks.Task.WaitAny(w.request);
                 Step(co);
             }
         }
