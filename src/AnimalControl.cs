@@ -82,6 +82,8 @@ public class AnimalControl : MonoBehaviour
                 aud.Play();
         }
 
+        // OnEnable has already started both timers on the first enable; only one of each may run.
+        CancelInvoke();
         Invoke("Walk", stepDelay);
         InvokeRepeating("CheckDist", 5, 1);
     }

@@ -327,6 +327,7 @@ public class MenuUIManager : MonoBehaviour
         {
             action(true);
         }
+        www.Dispose();
     }
 
     /// <summary>

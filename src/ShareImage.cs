@@ -18,6 +18,7 @@ public class ShareImage : MonoBehaviour {
 	private string url;
 	private AndroidJavaObject obj;
 	private AndroidJavaObject intent;
+	private Texture2D texture;
 
 
 
@@ -45,7 +46,7 @@ public class ShareImage : MonoBehaviour {
 		AndroidJavaObject intentObject = new AndroidJavaObject ("android.content.Intent");
 		intentObject.Call<AndroidJavaObject> ("setAction", intentClass.GetStatic<string> ("ACTION_SEND"));
 		AndroidJavaClass uriClass = new AndroidJavaClass ("android.net.Uri");
-		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject> ("parse", url);
+		AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject> ("parse", "file://" + url);
 		intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_STREAM"), uriObject);
 
 		// add text to share
@@ -71,8 +72,10 @@ public class ShareImage : MonoBehaviour {
 		
 	void ShowScreenShot(){
 		byte[] bytes = File.ReadAllBytes (url);
-		// LoadImage resizes the texture to the image's own size, replacing 500x500.
-		Texture2D texture = new Texture2D (500, 500);
+		// The last capture's texture is released before the new one takes its place. LoadImage
+		// resizes the texture to the image's own size, replacing 500x500.
+		if (texture != null) Destroy (texture);
+		texture = new Texture2D (500, 500);
 		texture.LoadImage (bytes);
 		image.texture = texture;
 		image.color = Color.white;

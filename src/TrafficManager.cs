@@ -33,7 +33,10 @@ public class TrafficManager : MonoBehaviour
         if (activated)
         {
            SpawnObstacle();
-           ActivateSpawning();
+           if (HasTraffic)
+           {
+               ActivateSpawning();
+           }
            SetOrGetPhyzixPos(true);
            BreakupPhyzix();
         }

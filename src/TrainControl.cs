@@ -88,8 +88,8 @@ public class TrainControl : MonoBehaviour
         
         ResetDabba();
 
-        // Sound plays only when the train is less than 30 units ahead of the car.
-        if ((transform.position.z - GameManager.gameMan.folCam.car.transform.position.z) < 30)
+        // Sound plays only when the train is less than 30 units from the car along z.
+        if (Mathf.Abs(transform.position.z - GameManager.gameMan.folCam.car.transform.position.z) < 30)
         {
            // With sec 5 to 7, the bell rings 3.5 to 5.5 seconds later, 1.5 s before the next
            // reset.

@@ -149,6 +149,13 @@ public class GameSceneTests : GameTest
             Assert.Equal(seg.transform.position.z + seg.GetComponent<BoxCollider>().size.z / 3, t.spawnedObstacle.transform.position.z, 3);
             Assert.Contains(Active("TrafficCar"), c => c.transform.position == t.spawnPos1.position);
         }
+        TrafficManager quiet = segs[2].GetComponent<TrafficManager>();
+        quiet.HasTraffic = false;
+        quiet.gameObject.SetActive(false);
+        quiet.transform.position += new Vector3(0, 0, 300);
+        quiet.gameObject.SetActive(true);
+        Frames(150);
+        Assert.DoesNotContain(Active("TrafficCar"), c => c.GetComponent<TrafficCar>()?.trafficMan == quiet && c.transform.position.z > quiet.transform.position.z);
         Assert.Equal(0, Named("ABarrier(Clone)").transform.position.x);
         Assert.Equal(3, System.Math.Abs(Named("Saw(Clone)").transform.position.x));
     }
@@ -360,7 +367,7 @@ public class GameSceneTests : GameTest
     }
 
     [Fact]
-    public void APedestrianTurnsAtTheBenchAheadOnlyOnceSeen()
+    public void APedestrianStepsOnceAStepDelayAndTurnsAtTheBenchAheadOnlyOnceSeen()
     {
         Boot();
         Play("click PlayGame");
@@ -379,6 +386,10 @@ public class GameSceneTests : GameTest
         Both(20);
         Frames(150);
         Assert.Equal(1, walker.forward.x, 3);
+        foreach (GameObject other in Active("NPC")) other.SetActive(other.transform == walker);
+        int steps = Engine.events.Count(e => e == "Walker trigger Move");
+        Frames((int)(walker.GetComponent<AnimalControl>().stepDelay * 500));
+        Assert.InRange(Engine.events.Count(e => e == "Walker trigger Move") - steps, 9, 11);
     }
 
     [Fact]

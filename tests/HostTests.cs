@@ -33,6 +33,7 @@ public class HostTests : GameTest
         Assert.True(Saw("FxManager sound shutter"));
         Play("click ShareScreenShot");
         List<string> calls = AndroidJavaObject.calls;
+        Assert.Contains(calls, c => c.StartsWith("android.content.Intent.putExtra(android.intent.extra.STREAM, file:///") && c.EndsWith("/ScreenGrabCB.jpg)"));
         Assert.Contains(calls, c => c.StartsWith("android.content.Intent.putExtra(android.intent.extra.TEXT, ") && c.Contains(" 7\n"));
         Assert.Contains("android.content.Intent.putExtra(android.intent.extra.SUBJECT, Best Game Ever)", calls);
         Assert.Contains("android.content.Intent.setType(image/jpeg)", calls);

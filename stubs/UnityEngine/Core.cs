@@ -446,7 +446,7 @@ namespace UnityEngine
                 Unregister(c);
                 return;
             }
-            var go = (GameObject)o;
+            if (!(o is GameObject go)) { o.destroyed = true; return; }
             foreach (Transform t in go.transform.children.ToList()) Remove(t.gameObject);
             foreach (Component comp in go.components.ToList())
             {
