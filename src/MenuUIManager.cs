@@ -48,9 +48,9 @@ public class MenuUIManager : MonoBehaviour
         PlayerPrefs.SetInt("ticketTaken" + id, 1);
         PlayTicketPs();
 
-        bool[] dties = TaskManager.tasker.CheckTaskProgress();
+        bool[] tasksDone = TaskManager.tasker.CheckTaskProgress();
 
-        if (dties[0] && dties[1] && dties[2])
+        if (tasksDone[0] && tasksDone[1] && tasksDone[2])
         {
 
             Debug.Log("ALL");
@@ -106,22 +106,22 @@ public class MenuUIManager : MonoBehaviour
     public void UpdateTaskText()
     {
         string[] s = TaskManager.tasker.InitTasks();
-        bool[] dties = TaskManager.tasker.CheckTaskProgress();
+        bool[] tasksDone = TaskManager.tasker.CheckTaskProgress();
 
         // Task types run consecutively from the stored first type, wrapping to 0 at
         // TotalTaskTypes.
-        int typeid = PlayerPrefs.GetInt("DailyTaskType" + 0);
+        int firstTaskType = PlayerPrefs.GetInt("DailyTaskType" + 0);
 
         for (int i = 0; i < s.Length; i++)
         {
-            int taskType = typeid + i; // task order is  0,1,2
+            int taskType = firstTaskType + i; // task order is  0,1,2
 
             if (taskType == TaskManager.tasker.TotalTaskTypes)
             {
                 taskType = 0; // all the types are done ->start all over
             }
 
-            if(i==2 && typeid == 2) // if 2nd task is already distance task, third one should only be different from 2
+            if(i==2 && firstTaskType == 2) // if 2nd task is already distance task, third one should only be different from 2
             {
                 taskType = 1; 
             }
@@ -129,7 +129,7 @@ public class MenuUIManager : MonoBehaviour
             tasks[i].text = s[i];
             taskProgs[i].text = TaskManager.tasker.GiveTaskProgressText(i, taskType); // taskType for destroy type
 
-            if (dties[i])
+            if (tasksDone[i])
             {
                 // The ticket button appears only for a finished task whose ticket has not been
                 // taken yet.
@@ -295,8 +295,8 @@ public class MenuUIManager : MonoBehaviour
     /// </summary>
     public void ShowRatingsButton()
     {
-        int rand = PlayerPrefs.GetInt("MinCars", 1);
-        if(menuMan.carMan.totalBoughtCars > rand)
+        int minCars = PlayerPrefs.GetInt("MinCars", 1);
+        if(menuMan.carMan.totalBoughtCars > minCars)
         {
             int hasRated = PlayerPrefs.GetInt("HasRated", 0);
 
