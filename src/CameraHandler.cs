@@ -52,11 +52,9 @@ public class CameraHandler : MonoBehaviour
             }
             else if (myTouches[0].phase == TouchPhase.Stationary)
             {
-                Vector3 f = rig.angularVelocity;
                 // Holding the finger still cuts the spin to a tenth each frame, so it stops
                 // quickly.
-                f /= 10;
-                rig.angularVelocity = f;
+                rig.angularVelocity /= 10;
                 cForce.torque = Vector3.zero;
             }
             else if (myTouches[0].phase == TouchPhase.Ended)
